@@ -116,11 +116,9 @@ public class EventRankingManager : MonoBehaviour
 
 		Debug.Log("なっ子" + rankList.EventUserRankDtoList.Length);
 
-		if (rankMax > rankList.EventUserRankDtoList.Length) {
-			rankMax = rankList.EventUserRankDtoList.Length;
-		}
+		int max = Math.Min(rankMax, rankList.EventUserRankDtoList.Length);
 
-		for (int i = 0; i < rankMax; i++) {
+		for (int i = 0; i < max; i++) {
 
 			if (rankList.EventUserRankDtoList[i].userValue == 0) {
 				continue;
@@ -131,20 +129,21 @@ public class EventRankingManager : MonoBehaviour
 			l_gameObject.transform.localPosition = indexOriginal.transform.localPosition;
 			l_gameObject.transform.localScale = indexOriginal.transform.localScale;
 
+			int row = indexList.Count;
 			indexList.Add(l_gameObject.GetComponent<RankingIndex>());
 
 			if (rankList.EventUserRankDtoList[i] != null) {
-				indexList[i].playerName.text = rankList.EventUserRankDtoList[i].userName;
-				indexList[i].rank.text = (i + 1).ToString() + "th";
-				indexList[i].date.text = string.Empty;
-				indexList[i].point.text = "★" + rankList.EventUserRankDtoList[i].userValue.ToString();
-				indexList[i].country.text = rankList.EventUserRankDtoList[i].countryCode;
-				indexList[i].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
+				indexList[row].playerName.text = rankList.EventUserRankDtoList[i].userName;
+				indexList[row].rank.text = (i + 1).ToString() + "th";
+				indexList[row].date.text = string.Empty;
+				indexList[row].point.text = "★" + rankList.EventUserRankDtoList[i].userValue.ToString();
+				indexList[row].country.text = rankList.EventUserRankDtoList[i].countryCode;
+				indexList[row].countrySprite.spriteName = rankList.EventUserRankDtoList[i].countryCode.ToLower();
 			}
 
-			vecTemp = indexList[i].transform.localPosition;
-			vecTemp.y = indexOriginal.transform.localPosition.y - (i * indexHeight);
-			indexList[i].transform.localPosition = vecTemp;
+			vecTemp = indexList[row].transform.localPosition;
+			vecTemp.y = indexOriginal.transform.localPosition.y - (row * indexHeight);
+			indexList[row].transform.localPosition = vecTemp;
 		}
 
 		indexOriginal.gameObject.SetActive(false);

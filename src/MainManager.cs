@@ -175,13 +175,14 @@ public class MainManager : MonoBehaviour {
         // For example, 90 s away subtracts 90 from the countdown.
         SaveData.instance.data.addChanceTimer -= (System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime)/10000000;
 
-        // While the timer is negative, each pass adds one chance point. Once chanceMax is reached
-        // the timer is reset to a full period and the loop ends.
+        // While the timer is negative, each pass adds one chance point and one refill period. Once
+        // chanceMax is reached the timer is reset to a full period and the loop ends.
         while(SaveData.instance.data.addChanceTimer < 0){
 
             if(SaveData.instance.data.chancePoint < SaveData.instance.data.chanceMax){
 
                 SaveData.instance.data.chancePoint ++;
+                SaveData.instance.data.addChanceTimer += SaveData.instance.addChanceTime;
             }
 
             else{
@@ -1029,9 +1030,9 @@ public class MainManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// True selects the button-language setting, false the general language setting.
+	/// True selects the button-language setting, false (the default) the general language setting.
 	/// </summary>
-	public bool GetLanguageIsJapanese(bool buttonCheckFlag){
+	public bool GetLanguageIsJapanese(bool buttonCheckFlag = false){
 
 		if(buttonCheckFlag){
 			return (PlayerPrefs.GetInt (settingButtonLanguageKey) == languageJapanese) ? true : false;

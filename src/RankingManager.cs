@@ -179,26 +179,24 @@ public class RankingManager : MonoBehaviour
 			prefab.transform.parent = indexOriginal.transform.parent;
 			prefab.transform.localPosition = indexOriginal.transform.localPosition;
 			prefab.transform.localScale = indexOriginal.transform.localScale;
+			int row = indexList.Count;
 			indexList.Add(prefab.GetComponent<RankingIndex>());
 			// データを突っ込む
 			if(rankList.rankList[i] != null)
 			{
-				// indexList[i] assumes every earlier entry added a row; a skipped zero-point entry
-				// shifts indexList against i and can index past its end.
-				indexList[i].playerName.text = rankList.rankList[i].userName;
-				indexList[i].rank.text = (i + 1).ToString() + "th";
-				indexList[i].date.text = rankList.rankList[i].insertTime;
-				indexList[i].point.text = pointStr + rankList.rankList[i].point.ToString() + pointPt;
-				indexList[i].country.text = rankList.rankList[i].countryCode;
+				indexList[row].playerName.text = rankList.rankList[i].userName;
+				indexList[row].rank.text = (i + 1).ToString() + "th";
+				indexList[row].date.text = rankList.rankList[i].insertTime;
+				indexList[row].point.text = pointStr + rankList.rankList[i].point.ToString() + pointPt;
+				indexList[row].country.text = rankList.rankList[i].countryCode;
 				// countryCode must be non-null here, and the sprite names are expected in lower
 				// case.
-				indexList[i].countrySprite.spriteName = rankList.rankList[i].countryCode.ToLower();
+				indexList[row].countrySprite.spriteName = rankList.rankList[i].countryCode.ToLower();
 			}
 			// Y座標を設定（自分へ移動するとこが無いので設定してしまう、南無！）
-			vecTemp = indexList[i].transform.localPosition;
-			// Uses the array index, so a skipped zero-point entry leaves a gap in the spacing.
-			vecTemp.y = indexOriginal.transform.localPosition.y - i * indexHeight;
-			indexList[i].transform.localPosition = vecTemp;
+			vecTemp = indexList[row].transform.localPosition;
+			vecTemp.y = indexOriginal.transform.localPosition.y - row * indexHeight;
+			indexList[row].transform.localPosition = vecTemp;
 		}
 		// もう見せる必要が無いので非表示に（first-classのコンポーネントを消したかったのです…)
 		indexOriginal.gameObject.SetActive(false);

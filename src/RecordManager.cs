@@ -249,9 +249,7 @@ public class RecordManager : MonoBehaviour
 		for(int i = 0; i < trophyIndexList.Count; ++i)
 		{
 			tempVec = trophyIndexList[i].transform.localPosition;
-			// The trophy rows use recordIndexHeight for spacing; trophyIndexHeight is not read
-			// here.
-			tempVec.y = trophyIndexOriginal.transform.localPosition.y - i * recordIndexHeight;
+			tempVec.y = trophyIndexOriginal.transform.localPosition.y - i * trophyIndexHeight;
 			trophyIndexList[i].transform.localPosition = tempVec;
 		}
 	}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Setting : MonoBehaviour {
+
+	public MessageWindow window;
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using Xunit;
+
+public class SceneFlowTest : GameTest {
+
+	[Fact]
+	public void StartManagerLoadsTitleOnTheSecondFrameBehindTheFade(){
+		GameObject root = new GameObject("Main");
+		SceneManager2 scenes = root.AddComponent<SceneManager2>();
+		scenes.fadeSprite = Child<UISprite>(root, "Fade");
+		scenes.fillterSprite = Child<UISprite>(root, "Filter");
+		scenes.fadeTime = 0.5f;
+		GameObject start = new GameObject("Start");
+		start.AddComponent<StartManager>();
+		bool built = false;
+		Host.RegisterScene("Title", () => built = true);
+
+		Frames(3);
+		Assert.InRange(scenes.fadeSprite.alpha, 0.75f, 0.85f);
+		Frames(1);
+		Assert.Equal(1f, scenes.fadeSprite.alpha);
+		Assert.Null(Application.loadedLevelName);
+		Frames(1);
+		Assert.Equal("Title", Application.loadedLevelName);
+		Assert.True(built);
+		Assert.True(start == null);
+		Assert.True(root != null);
+		Frames(6);
+		Assert.True(scenes.fadeSprite.alpha <= 0f);
+	}
+}
