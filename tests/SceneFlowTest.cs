@@ -28,4 +28,31 @@ public class SceneFlowTest : GameTest {
 		Frames(6);
 		Assert.True(scenes.fadeSprite.alpha <= 0f);
 	}
+
+	[Fact]
+	public void LoadDuringALoadIsIgnoredAndASecondManagerRemovesItself(){
+		GameObject root = new GameObject("Main");
+		SceneManager2 scenes = root.AddComponent<SceneManager2>();
+		scenes.fadeSprite = Child<UISprite>(root, "Fade");
+		scenes.fillterSprite = Child<UISprite>(root, "Filter");
+		scenes.fadeTime = 0.5f;
+		bool builtB = false;
+		Host.RegisterScene("B", () => builtB = true);
+		Frames(1);
+		scenes.Load("A");
+		scenes.Load("B");
+		Frames(12);
+		Assert.Equal("A", Application.loadedLevelName);
+		Assert.False(builtB);
+		scenes.Load("B");
+		Frames(12);
+		Assert.Equal("B", Application.loadedLevelName);
+
+		GameObject other = new GameObject("Other");
+		other.AddComponent<SceneManager2>();
+		Frames(1);
+		Assert.True(other != null);
+		Assert.Null(other.GetComponent<SceneManager2>());
+		Assert.Same(scenes, SceneManager2.instance);
+	}
 }

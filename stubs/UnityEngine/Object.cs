@@ -298,7 +298,7 @@ namespace UnityEngine {
 				else if(type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)){
 					field.SetValue(target, Activator.CreateInstance(type));
 				}
-				else if(type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)){
+				else if(type.IsClass && !type.IsArray && (type.Attributes & TypeAttributes.Serializable) != 0 && type != typeof(string) && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)){
 					object value = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type);
 					Fill(value, depth + 1);
 					field.SetValue(target, value);
