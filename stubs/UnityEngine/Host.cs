@@ -16,6 +16,7 @@ namespace UnityEngine {
 		class Routine {
 			public MonoBehaviour owner;
 			public IEnumerator steps;
+			public int frame;
 		}
 
 		static List<Routine> routines = new List<Routine>();
@@ -23,6 +24,7 @@ namespace UnityEngine {
 		internal static List<AsyncOperation> loads = new List<AsyncOperation>();
 		static int nextDown = -1;
 		static int nextUp = -1;
+		static int frameCount;
 
 		public static List<string> openedUrls = new List<string>();
 		public static bool quitting;
@@ -40,6 +42,7 @@ namespace UnityEngine {
 		}
 
 		public static void Frame(float deltaTime){
+			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
 			Input.down = nextDown;
@@ -55,7 +58,7 @@ namespace UnityEngine {
 				}
 			}
 			Send("Update", null);
-			foreach(Routine routine in routines.ToArray()){
+			foreach(Routine routine in routines.Where(r => r.frame < frameCount).ToArray()){
 				Step(routine);
 			}
 			Send("LateUpdate", null);
@@ -166,13 +169,14 @@ namespace UnityEngine {
 		}
 
 		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps){
-			Routine routine = new Routine{ owner = owner, steps = steps };
+			Routine routine = new Routine{ owner = owner, steps = steps, frame = frameCount };
 			if(steps.MoveNext()){
 				routines.Add(routine);
 			}
 		}
 
-		// A yielded WWW or AsyncOperation waits until it is done; anything else waits one frame.
+		// A yielded WWW or AsyncOperation waits until it is done; anything else waits one frame. A
+		// routine started in a frame goes on in the next one.
 		static void Step(Routine routine){
 			if(!routine.owner.live){
 				routines.Remove(routine);
