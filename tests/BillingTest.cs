@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Cross.Android;
 using UnityEngine;
 using Xunit;
@@ -20,11 +19,6 @@ public class BillingTest : GameTest {
 		shop.billingProductId = product;
 		shop.OnClickExecuteOnCode();
 		return shop;
-	}
-
-	static SaveData.Data Saved(){
-		typeof(SaveData).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		return SaveData.instance.data;
 	}
 
 	[Fact]
@@ -51,20 +45,20 @@ public class BillingTest : GameTest {
 		Assert.NotEmpty(report.form["purchaseToken"]);
 		Frames(1);
 		Assert.Equal(new[] { "Failure False", "Finally False" }, shop.calls);
-		Assert.Equal(0, Saved().diamondPoint);
+		Assert.Equal(0, SaveData.instance.data.diamondPoint);
 
 		Reply("insertUserPurchase", "{}");
 		shop = Buy(BillingProductId.diamond2);
 		Assert.Equal(0, SaveData.instance.data.diamondPoint);
 		Frames(1);
 		Assert.Equal(new[] { "Success", "Finally False" }, shop.calls);
-		Assert.Equal(6, Saved().diamondPoint);
+		Assert.Equal(6, Saved().data.diamondPoint);
 
 		SaveData.instance.data.chancePoint = 2;
 		SaveData.instance.data.chanceMax = 7;
 		Buy(BillingProductId.lifepoint);
 		Frames(1);
-		Assert.Equal(9, Saved().chancePoint);
+		Assert.Equal(9, Saved().data.chancePoint);
 		Assert.Equal(6, SaveData.instance.data.diamondPoint);
 	}
 }

@@ -27,15 +27,7 @@ public class EventRankingManagerTest : GameTest {
 		m.informationLabel = Child<UILabel>(m.informationWindow, "Label");
 		m.rankingListGameObject = obj(root, "List");
 		m.selfRankLabel = Child<UILabel>(root, "SelfRank");
-		RankingIndex row = m.indexOriginal = Child<RankingIndex>(m.rankingListGameObject, "Index");
-		row.transform.localPosition = new Vector3(0, 300, 0);
-		Func<string, UILabel> label = n => Child<UILabel>(row.gameObject, n);
-		row.rank = label("Rank");
-		row.playerName = label("Name");
-		row.date = label("Date");
-		row.point = label("Point");
-		row.country = label("Country");
-		row.countrySprite = Child<UISprite>(row.gameObject, "Flag");
+		m.indexOriginal = RankingRow(m.rankingListGameObject);
 		m.rewardWindow = obj(root, "Reward");
 		RewardIndex gift = m.rewardIndexOriginal = Child<RewardIndex>(m.rewardWindow, "Index");
 		gift.getCountLabel = Child<UILabel>(gift.gameObject, "Count");
@@ -50,11 +42,6 @@ public class EventRankingManagerTest : GameTest {
 
 	static void Tab(EventRankingManager m, string tab){
 		new CallMethod(m.gameObject, "SwitchTab", tab).Send();
-	}
-
-	static string[] Rows(EventRankingManager m){
-		return m.rankingListGameObject.transform.Cast<Transform>().Select(t => t.GetComponent<RankingIndex>()).Where(r => r.gameObject.activeSelf)
-			.Select(r => string.Join("|", r.rank.text, r.playerName.text, r.point.text, r.country.text, r.countrySprite.spriteName, r.transform.localPosition.y)).ToArray();
 	}
 
 	static string[] Gifts(EventRankingManager m){
@@ -99,7 +86,7 @@ public class EventRankingManagerTest : GameTest {
 		Frames(1);
 		var form = Requests("LoadEventUserRank").Single().form;
 		Assert.Equal(new[]{ "device-1", "7", "4" }, new[]{ form["device_id"], form["event_id"], form["type_id"] });
-		Assert.Equal(new[]{ "1th|P0|★40|JP|jp|300", "3th|P2|★10|JP|jp|210" }, Rows(m));
+		Assert.Equal(new[]{ "1th|P0|★40|JP|jp|300", "3th|P2|★10|JP|jp|210" }, Rows(m.rankingListGameObject));
 		Assert.Equal("Your rank : [2222FF]2", m.selfRankLabel.text);
 		Assert.True(m.rankingListGameObject.activeSelf);
 		Assert.False(m.informationWindow.activeSelf);
@@ -114,14 +101,14 @@ public class EventRankingManagerTest : GameTest {
 		Frames(2);
 		Tab(m, "Star");
 		Frames(1);
-		Assert.Equal(2, Rows(m).Length);
+		Assert.Equal(2, Rows(m.rankingListGameObject).Length);
 		Assert.Equal("Your rank : [2222FF]out of range", m.selfRankLabel.text);
 		Reply("LoadEventUserRank", Ranks(0, Enumerable.Repeat(1, 201).ToArray()));
 		Tab(m, "Gift");
 		Frames(1);
 		Tab(m, "Star");
 		Frames(1);
-		string[] rows = Rows(m);
+		string[] rows = Rows(m.rankingListGameObject);
 		Assert.Equal(200, rows.Length);
 		Assert.Equal("200th|P199|★1|JP|jp|-17610", rows[199]);
 	}

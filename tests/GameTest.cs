@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -62,6 +63,44 @@ public abstract class GameTest : IDisposable {
 		window.window = window.gameObject;
 		window.label = Child<UILabel>(window.gameObject, "Label");
 		return window;
+	}
+
+	/// <summary>
+	/// A ranking screen's template row under its list object, 300 up.
+	/// </summary>
+	protected static RankingIndex RankingRow(GameObject list){
+		RankingIndex row = Child<RankingIndex>(list, "Index");
+		row.transform.localPosition = new Vector3(0, 300, 0);
+		row.rank = Child<UILabel>(row.gameObject, "Rank");
+		row.playerName = Child<UILabel>(row.gameObject, "Name");
+		row.date = Child<UILabel>(row.gameObject, "Date");
+		row.point = Child<UILabel>(row.gameObject, "Point");
+		row.country = Child<UILabel>(row.gameObject, "Country");
+		row.countrySprite = Child<UISprite>(row.gameObject, "Flag");
+		return row;
+	}
+
+	/// <summary>
+	/// The shown rows of a ranking list: rank|name|point|country|sprite|y.
+	/// </summary>
+	protected static string[] Rows(GameObject list){
+		return list.transform.Cast<Transform>().Select(t => t.GetComponent<RankingIndex>()).Where(r => r.gameObject.activeSelf)
+			.Select(r => string.Join("|", r.rank.text, r.playerName.text, r.point.text, r.country.text, r.countrySprite.spriteName, r.transform.localPosition.y)).ToArray();
+	}
+
+	protected static SceneManager2 Fader(GameObject root){
+		SceneManager2 scenes = root.AddComponent<SceneManager2>();
+		scenes.fadeSprite = Child<UISprite>(root, "Fade");
+		scenes.fillterSprite = Child<UISprite>(root, "Filter");
+		scenes.fadeTime = 0.5f;
+		return scenes;
+	}
+
+	/// <summary>
+	/// What the save file holds.
+	/// </summary>
+	protected static SaveData Saved(){
+		return JsonConvert.DeserializeObject<SaveData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.json")));
 	}
 
 	protected static TouchMessage Button(GameObject button, GameObject target, string method, MessageWindow window){

@@ -1,18 +1,12 @@
 using System;
-using System.IO;
 using System.Linq;
 using Cross.Android;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
 public class MainManagerSessionTest : GameTest {
 
 	static SaveData.Data d => SaveData.instance.data;
-
-	static SaveData Saved(){
-		return JsonConvert.DeserializeObject<SaveData>(File.ReadAllText(Path.Combine(Application.persistentDataPath, "SaveData.json")));
-	}
 
 	static void Restart(){
 		UnityEngine.Object.Destroy(MainManager.instance.gameObject);

@@ -16,15 +16,7 @@ public class RankingManagerTest : GameTest {
 		RankingManager m = root.AddComponent<RankingManager>();
 		Func<string, GameObject> obj = n => Child<UISprite>(root, n).gameObject;
 		m.dragPanel = Child<UIPanel>(root, "Drag");
-		RankingIndex row = m.indexOriginal = Child<RankingIndex>(m.dragPanel.gameObject, "Index");
-		row.transform.localPosition = new Vector3(0, 300, 0);
-		Func<string, UILabel> label = n => Child<UILabel>(row.gameObject, n);
-		row.rank = label("Rank");
-		row.playerName = label("Name");
-		row.date = label("Date");
-		row.point = label("Point");
-		row.country = label("Country");
-		row.countrySprite = Child<UISprite>(row.gameObject, "Flag");
+		m.indexOriginal = RankingRow(m.dragPanel.gameObject);
 		m.localFilter = obj("Local");
 		m.worldFilter = obj("World");
 		m.starFilter = obj("Star");
@@ -45,11 +37,6 @@ public class RankingManagerTest : GameTest {
 		new CallMethod(m.gameObject, "SwitchTab", tab).Send();
 	}
 
-	static string[] Rows(RankingManager m){
-		return m.dragPanel.transform.Cast<Transform>().Select(t => t.GetComponent<RankingIndex>()).Where(r => r.gameObject.activeSelf)
-			.Select(r => string.Join("|", r.rank.text, r.playerName.text, r.point.text, r.country.text, r.countrySprite.spriteName, r.transform.localPosition.y)).ToArray();
-	}
-
 	[Fact]
 	public void StarRankingAtStartSkipsZeroPointEntries(){
 		SaveData.instance.data.stageStars.Add(3);
@@ -58,7 +45,7 @@ public class RankingManagerTest : GameTest {
 		Frames(2);
 		var form = Requests("loadStarRankingList").Single().form;
 		Assert.Equal(new[]{ "device-1", "US", "2" }, new[]{ form["device_id"], form["country_code"], form["sort_type"] });
-		Assert.Equal(new[]{ "1th|Ann|★12|JP|jp|300", "3th|Bob|★7|US|us|210" }, Rows(m));
+		Assert.Equal(new[]{ "1th|Ann|★12|JP|jp|300", "3th|Bob|★7|US|us|210" }, Rows(m.dragPanel.gameObject));
 		Assert.Equal("Your rank : [2222FF]3", m.selfRankLabel.text);
 		Assert.True(m.selfRankGameObject.activeSelf);
 		Assert.False(m.messageWindow.activeSelf);
@@ -100,7 +87,7 @@ public class RankingManagerTest : GameTest {
 		GameServer.Request[] sent = Requests("loadRankingList");
 		Assert.Equal(new[]{ "1", "2", "0" }, sent.Select(r => r.form["period"]));
 		Assert.All(sent, r => Assert.Equal("2", r.form["sort_type"]));
-		Assert.Equal(new[]{ "1th|Ann|12pt|JP|jp|300", "3th|Bob|7pt|US|us|210" }, Rows(m));
+		Assert.Equal(new[]{ "1th|Ann|12pt|JP|jp|300", "3th|Bob|7pt|US|us|210" }, Rows(m.dragPanel.gameObject));
 		Assert.True(m.periodGameobject.activeSelf);
 		Assert.False(m.selfRankGameObject.activeSelf);
 		Assert.False(m.allFillter.activeSelf);
@@ -117,7 +104,7 @@ public class RankingManagerTest : GameTest {
 		Tab(m, "Local");
 		Frames(1);
 		Assert.Equal(2, Requests("loadStarRankingList").Length);
-		Assert.Equal(new[]{ "1th|High|★50|JP|jp|300", "2th|Low|★5|US|us|210" }, Rows(m));
+		Assert.Equal(new[]{ "1th|High|★50|JP|jp|300", "2th|Low|★5|US|us|210" }, Rows(m.dragPanel.gameObject));
 	}
 
 	[Fact]
@@ -157,10 +144,7 @@ public class RankingManagerTest : GameTest {
 	[Fact]
 	public void BackGoesToStageSelectOnlyWhenOpenedFromIt(){
 		MainManager main = BuildMain();
-		SceneManager2 scenes = main.gameObject.AddComponent<SceneManager2>();
-		scenes.fadeSprite = Child<UISprite>(main.gameObject, "Fade");
-		scenes.fillterSprite = Child<UISprite>(main.gameObject, "Filter");
-		scenes.fadeTime = 0.5f;
+		Fader(main.gameObject);
 		foreach(string level in new[]{ "Title", "StageSelect000" }){
 			RankingManager m = Screen();
 			Frames(1);

@@ -6,10 +6,7 @@ public class SceneFlowTest : GameTest {
 	[Fact]
 	public void StartManagerLoadsTitleOnTheSecondFrameBehindTheFade(){
 		GameObject root = new GameObject("Main");
-		SceneManager2 scenes = root.AddComponent<SceneManager2>();
-		scenes.fadeSprite = Child<UISprite>(root, "Fade");
-		scenes.fillterSprite = Child<UISprite>(root, "Filter");
-		scenes.fadeTime = 0.5f;
+		SceneManager2 scenes = Fader(root);
 		GameObject start = new GameObject("Start");
 		start.AddComponent<StartManager>();
 		bool built = false;
@@ -31,11 +28,7 @@ public class SceneFlowTest : GameTest {
 
 	[Fact]
 	public void LoadDuringALoadIsIgnoredAndASecondManagerRemovesItself(){
-		GameObject root = new GameObject("Main");
-		SceneManager2 scenes = root.AddComponent<SceneManager2>();
-		scenes.fadeSprite = Child<UISprite>(root, "Fade");
-		scenes.fillterSprite = Child<UISprite>(root, "Filter");
-		scenes.fadeTime = 0.5f;
+		SceneManager2 scenes = Fader(new GameObject("Main"));
 		bool builtB = false;
 		Host.RegisterScene("B", () => builtB = true);
 		Frames(1);
