@@ -95,14 +95,6 @@ namespace UnityEngine {
 			}
 			return (Object[])result;
 		}
-
-		public override bool Equals(object other){
-			return ReferenceEquals(this, other);
-		}
-
-		public override int GetHashCode(){
-			return RuntimeHelpers.GetHashCode(this);
-		}
 	}
 
 	public enum SendMessageOptions {
