@@ -633,8 +633,10 @@ public class MainManager : MonoBehaviour {
 		informationDialogTitle.text = attribute.title;
 		informationDialog.text = attribute.message;
 
-		// Button positions are restored first because an earlier dialog may have centred one of
-		// them.
+		// Both buttons are shown again and their positions restored first because an earlier
+		// dialog may have hidden or centred one of them.
+		informationDialogPositiveObject.SetActive(true);
+		informationDialogNegativeObject.SetActive(true);
 		informationDialogPositiveObject.transform.localPosition = positivePos;
 		informationDialogNegativeObject.transform.localPosition = negativePos;
 

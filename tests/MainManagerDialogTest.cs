@@ -96,6 +96,25 @@ public class MainManagerDialogTest : GameTest {
 	}
 
 	[Fact]
+	public void AButtonHiddenByOneDialogShowsInTheNext(){
+		MainManager main = Run();
+		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + E(",\"textCode\":2") + "]}");
+		main.OpenInformationDialog(1);
+		Frames(1);
+		Assert.False(main.informationDialogPositiveObject.activeSelf);
+		Click(main.informationDialogNegativeObject);
+
+		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + E(",\"id\":3") + "]}");
+		main.OpenInformationDialog(2);
+		Frames(1);
+		Assert.True(main.informationDialog.openFlag);
+		Assert.True(main.informationDialogPositiveObject.activeSelf);
+		Assert.True(main.informationDialogNegativeObject.activeSelf);
+		Assert.Equal(-100, main.informationDialogPositiveObject.transform.localPosition.x);
+		Assert.Equal(100, main.informationDialogNegativeObject.transform.localPosition.x);
+	}
+
+	[Fact]
 	public void AcceptGrantsOnceAndRefuseIsRecorded(){
 		SaveData s = SaveData.instance;
 		s.incentiveParam = 100;
