@@ -15,11 +15,15 @@ public class MainManagerDialogTest : GameTest {
 		return Entry + extra + "}";
 	}
 
+	void Answer(params string[] entries){
+		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + string.Join(",", entries) + "]}");
+	}
+
 	MainManager Run(params string[] entries){
 		if(MainManager.instance != null){
 			Object.Destroy(MainManager.instance.gameObject);
 		}
-		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + string.Join(",", entries) + "]}");
+		Answer(entries);
 		MainManager main = BuildMain();
 		Frames(2);
 		return main;
@@ -98,13 +102,13 @@ public class MainManagerDialogTest : GameTest {
 	[Fact]
 	public void AButtonHiddenByOneDialogShowsInTheNext(){
 		MainManager main = Run();
-		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + E(",\"textCode\":2") + "]}");
+		Answer(E(",\"textCode\":2"));
 		main.OpenInformationDialog(1);
 		Frames(1);
 		Assert.False(main.informationDialogPositiveObject.activeSelf);
 		Click(main.informationDialogNegativeObject);
 
-		Reply("loadIncentiveFlgResource", "{\"incentive_list\":[" + E(",\"id\":3") + "]}");
+		Answer(E(",\"id\":3"));
 		main.OpenInformationDialog(2);
 		Frames(1);
 		Assert.True(main.informationDialog.openFlag);
