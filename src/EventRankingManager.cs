@@ -267,6 +267,7 @@ public class EventRankingManager : MonoBehaviour
 	{
 		if(operation.GetJson<RankList>() == null)
 		{
+			LoadWebDataFailure();
 			return;
 		}
 		
@@ -308,6 +309,7 @@ public class EventRankingManager : MonoBehaviour
 	{
 		OpenMessageWindow("Network error", false);
 		SwitchTab("Star");
+		tabMode = TabMode.Max;
 	}
 
 	private void StartMessageWindow()
@@ -368,6 +370,7 @@ public class EventRankingManager : MonoBehaviour
 	private void LoadWebDataInformationSuccess()
 	{
 		if (operationInformation.GetJson<EventInformation>() == null) {
+			LoadWebDataInformationFailure();
 			return;
 		}
 		
@@ -409,6 +412,7 @@ public class EventRankingManager : MonoBehaviour
 	{
 		OpenMessageWindow("Network error", false);
 		SwitchTab("HowTo");
+		tabMode = TabMode.Max;
 	}
 	#endregion
 
@@ -443,11 +447,12 @@ public class EventRankingManager : MonoBehaviour
 	private void LoadWebDataRewardSuccess()
 	{
 		if (operationReward.GetJson<EventReward>() == null) {
+			LoadWebDataRewardFailure();
 			return;
 		}
 		
 		eventReward = operationReward.GetJson<EventReward>();
-		operationInformation = null;
+		operationReward = null;
 		
 		CloseMessageWindow();
 		CreateRewardIndex(eventReward);
@@ -461,6 +466,7 @@ public class EventRankingManager : MonoBehaviour
 	{
 		OpenMessageWindow("Network error", false);
 		SwitchTab("Gift");
+		tabMode = TabMode.Max;
 	}
 
 	private void CreateRewardIndex(EventReward data)

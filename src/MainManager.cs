@@ -157,7 +157,7 @@ public class MainManager : MonoBehaviour {
         SaveUserLogin();
         SetNotification();
 
-        Application.Quit();
+        StartCoroutine(Wait());
     }
 
     public IEnumerator Wait(){
@@ -246,25 +246,25 @@ public class MainManager : MonoBehaviour {
 
         operationList.Add(operation);
 
-        // An operation that arrives at an empty queue is started immediately and taken off the
-        // list. The list therefore holds only operations still waiting behind a running one.
+        // An operation that arrives at an empty queue is started immediately. It stays first in
+        // the list until it finishes, so later ones wait behind it.
         if(operationList.Count == 1){
 
             operationList[0].Start();
-            operationList.Remove(operationList[0]);
         }
     }
 
     /// <summary>
-    /// Starts the oldest waiting operation, if any. It is removed before Start so a synchronous
-    /// completion cannot pick it again.
+    /// Takes the finished operation, the first in the list, off it and starts the oldest waiting
+    /// one, if any.
     /// </summary>
     void JsonOperationFinish(){
+
+        operationList.Remove(operationList[0]);
 
         if(operationList.Count > 0){
 
             JsonOperation operation = operationList[0];
-            operationList.Remove(operationList[0]);
             operation.Start();
         }
     }

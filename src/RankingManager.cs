@@ -232,15 +232,17 @@ public class RankingManager : MonoBehaviour
 			break;
 			
 		case "Star":
-			if(starRankingFlag)
+			if(starRankingFlag && !localFlag)
 				return;
 			starRankingFlag = true;
+			localFlag = false;
 			break;
 			
 		case "World":
-			if(!starRankingFlag)
+			if(!starRankingFlag && !localFlag)
 				return;
 			starRankingFlag = false;
+			localFlag = false;
 			break;
 		// 昨日
 		case "Yesterday":
@@ -377,9 +379,12 @@ public class RankingManager : MonoBehaviour
 	// 成功
 	private void LoadWebDataSuccess()
 	{
-		// A null parse result keeps the old list and leaves the loading window open.
+		// A reply that does not parse is handled as a failure.
 		if(operation.GetJson<RankList>() == null)
+		{
+			LoadWebDataFailure();
 			return;
+		}
 		
 		// Jsonのデータをもとにしたフィールド情報に変換
 		rankList = operation.GetJson<RankList>();

@@ -14,7 +14,7 @@ public class Utility : Cross.Singleton<Utility>
 	
 	public static string AdvertisingId {
 		get {
-			return Cross.Android.UserData.DeviceModel;
+			return Cross.Android.UserData.AdvertisingId;
 		}
 	}
 	

@@ -91,11 +91,12 @@ public class ComponentsTest : GameTest {
 			Assert.Equal(code != "US", Utility.Japanese);
 		}
 		UserData.DeviceModel = "Model-X";
+		UserData.AdvertisingId = "ad-1";
 		UserData.CountryCodeSim = "FR";
 		UserData.CountryCodeSimOrLanguage = "DE";
 		UserData.VersionCode = 12;
 		UserData.VersionName = "1.2";
-		Assert.Equal(new object[]{ "Model-X", "Model-X", "US", "FR", "DE", 12, "1.2" },
+		Assert.Equal(new object[]{ "Model-X", "ad-1", "US", "FR", "DE", 12, "1.2" },
 			new object[]{ Utility.DeviceModel, Utility.AdvertisingId, Utility.CountryCode, Utility.CountryCodeSim, Utility.CountryCodeSimOrLanguage, Utility.VersionCode, Utility.VersionName });
 	}
 

@@ -152,6 +152,24 @@ public class EventRankingManagerTest : GameTest {
 	}
 
 	[Fact]
+	public void RepliesThatDoNotParseShowNetworkError(){
+		Reply("LoadCurrentEvent", "not json");
+		Reply("LoadEventUserRank", "not json");
+		EventRankingManager m = Screen();
+		Frames(2);
+		Assert.Equal("Network error", m.messageText.text);
+		Assert.False(m.touchFillter.activeSelf);
+		Host.MouseUp(0);
+		Frames(1);
+		EventRankingManager.eventId = 7;
+		Tab(m, "Star");
+		Frames(1);
+		Assert.True(m.messageWindow.activeSelf);
+		Assert.Equal("Network error", m.messageText.text);
+		Assert.False(m.touchFillter.activeSelf);
+	}
+
+	[Fact]
 	public void CheckEventSetsTheEventIdOrMinusOne(){
 		EventRankingManager.eventId = 5;
 		EventRankingManager.CheckEvent();

@@ -153,16 +153,9 @@ public class MainManagerSessionTest : GameTest {
 		MainManager main = BuildMain();
 		Frames(2);
 		main.Finish();
-		Assert.True(Host.quitting);
+		Assert.False(Host.quitting);
 		Assert.Equal(2, Requests("updateUserStatus").Length);
 		Assert.Single(Requests("insertUserLogin"));
-		Host.quitting = false;
-		main.ApplicationQuit();
-		Assert.True(Host.quitting);
-		Assert.Equal(2, Requests("insertUserLogin").Length);
-		Host.quitting = false;
-		main.StartCoroutine(main.Wait());
-		Assert.False(Host.quitting);
 		Frames(1);
 		Assert.True(Host.quitting);
 	}

@@ -105,6 +105,15 @@ public class RankingManagerTest : GameTest {
 		Frames(1);
 		Assert.Equal(2, Requests("loadStarRankingList").Length);
 		Assert.Equal(new[]{ "1th|High|★50|JP|jp|300", "2th|Low|★5|US|us|210" }, Rows(m.dragPanel.gameObject));
+		Tab(m, "Star");
+		Frames(1);
+		Assert.Equal(new[]{ "1th|Ann|★12|JP|jp|300", "3th|Bob|★7|US|us|210" }, Rows(m.dragPanel.gameObject));
+		Reply("loadRankingList", Stars);
+		Tab(m, "Local");
+		Frames(1);
+		Tab(m, "World");
+		Frames(1);
+		Assert.Equal(new[]{ "1th|Ann|12pt|JP|jp|300", "3th|Bob|7pt|US|us|210" }, Rows(m.dragPanel.gameObject));
 	}
 
 	[Fact]
@@ -122,10 +131,10 @@ public class RankingManagerTest : GameTest {
 		Frames(2);
 		Assert.Equal(2, Requests("loadStarRankingList").Length);
 		Assert.False(m.starFilter.activeSelf);
+		Assert.Equal("Network error", m.messageText.text);
 		Host.MouseUp(0);
 		Frames(1);
-		Assert.True(m.messageWindow.activeSelf);
-		Assert.Equal("Loading...", m.messageText.text);
+		Assert.False(m.messageWindow.activeSelf);
 	}
 
 	[Fact]

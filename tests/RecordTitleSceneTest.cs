@@ -80,6 +80,7 @@ public class RecordTitleSceneTest : GameTest {
 		root.SendMessage("Positive", null, SendMessageOptions.RequireReceiver);
 		Assert.Equal(2, Requests("updateUserStatus").Length);
 		Assert.Equal("device-1", Requests("insertUserLogin").Single().form["device_id"]);
+		Frames(1);
 		Assert.True(Host.quitting);
 	}
 

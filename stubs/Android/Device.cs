@@ -14,6 +14,7 @@ namespace Cross.Android {
 		public static string DeviceId { get; set; }
 		public static string MacAddress { get; set; }
 		public static string DeviceModel { get; set; }
+		public static string AdvertisingId { get; set; }
 		public static string CountryCode { get; set; }
 		public static string CountryCodeSim { get; set; }
 		public static string CountryCodeSimOrLanguage { get; set; }
@@ -33,6 +34,7 @@ namespace Cross.Android {
 			MacAddress = NetworkInterface.GetAllNetworkInterfaces().Where(n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
 				.Select(n => n.GetPhysicalAddress().ToString()).FirstOrDefault(a => a.Length > 0);
 			DeviceModel = File.Exists(model) ? File.ReadAllText(model).Trim() : Environment.MachineName;
+			AdvertisingId = Guid.NewGuid().ToString();
 			CountryCode = CountryCodeSim = CountryCodeSimOrLanguage = region;
 			VersionCode = 0;
 			VersionName = string.Empty;
