@@ -264,8 +264,7 @@ public class MainManager : MonoBehaviour {
 
         if(operationList.Count > 0){
 
-            JsonOperation operation = operationList[0];
-            operation.Start();
+            operationList[0].Start();
         }
     }
 
